@@ -75,7 +75,7 @@ public class AnalyticsManager : MonoBehaviour
 	{
         SwithcFirstTenRoundsCompleted();
         SwithcFirstTenRoundsFailed();
-        gameData.Talritix.FireRoundLooseEvent(gameData.GetFailReason(), gameData.Level.ToString(), gameData.Score);
+        gameData.Talritix.FireRoundLooseEvent(gameData.Level.ToString(), gameData.GetFailReason(), gameData.Score);
     }
 
     /// <summary>

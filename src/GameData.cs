@@ -673,7 +673,7 @@ public class GameData : MonoBehaviour
     /// <summary>
     /// With 50 spheres: level 3 falls under border 5 and gets 0%, so 0 cubes. Level 10 gets 10%, so
     /// 5 cubes. Level 30 gets 15%, so 7 cubes. Above the last border, the percentage at index
-    /// borders.Length-1 is used.
+    /// borders.Length (the fourth tier, 20%, so 10 cubes) is used.
     /// </summary>
     public int CubesAmount
     {
@@ -693,7 +693,7 @@ public class GameData : MonoBehaviour
             }
             else
             {
-                realCubesAmount = (int) (spheresAmount * (cubesAmountPercentage[cubesAmountLevelBorders.Length - 1] / 100));
+                realCubesAmount = (int) (spheresAmount * (cubesAmountPercentage[cubesAmountLevelBorders.Length] / 100));
             }
             // Adds or subtracts up to cubesAmountPercantageRandomizer percent of the base,
             // truncated toward zero. With a base of 5 and a 30% limit, the change is at most ±1. A

@@ -1,0 +1,10 @@
+namespace Talritix
+{
+public static class CREATOR
+{
+    public static Talritix GetTalritix()
+    {
+        return TalritixImp.GetInstance();
+    }
+}
+}
