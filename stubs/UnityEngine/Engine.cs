@@ -71,10 +71,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, routine and timer, and the time: a new start of the program.
+        /// Forgets every scene, object, routine and timer, and the time: a new start of the program.
         /// </summary>
         public static void Reset()
         {
+            scenes.Clear();
             objects = new List<GameObject>();
             coroutines = new List<Coroutine>();
             timers = new List<Timer>();
