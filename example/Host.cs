@@ -99,7 +99,14 @@ public static class Host
             Console.WriteLine($"no button {name} on screen");
             return;
         }
-        button.press();
+        try
+        {
+            button.press();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         Engine.Run(0);
     }
 
