@@ -14,10 +14,10 @@ public class RulesTests
     private class Listener : IRewardedVideoAdListener, IInterstitialAdListener
     {
         public readonly List<string> Heard = new List<string>();
-        public void onRewardedVideoPrinted() => Heard.Add("shown");
+        public void onRewardedVideoShown() => Heard.Add("shown");
         public void onRewardedVideoFinished(double amount, string name) => Heard.Add("finished");
         public void onRewardedVideoClosed(bool finished) => Heard.Add("closed " + finished);
-        public void onInterstitialPrinted() => Heard.Add("shown");
+        public void onInterstitialShown() => Heard.Add("shown");
         public void onInterstitialClosed() => Heard.Add("closed");
     }
 
