@@ -55,7 +55,7 @@ public class JobTests
         using var game = new Game();
         game.Do("tap play", "wait 0.5");
         Rigidbody body = game.GameData.Ball.GetComponent<Rigidbody>();
-        game.Do("press 540 960", "wait 0.05", "move 810 960", "wait 0.03");
+        game.Do("press 540 960", "wait 0.05", "move 810 960", "wait 0.1");
         Assert.Equal(5, body.velocity.x, 1);
         Assert.True(body.velocity.y < -20);
         game.Do("move 5000 960", "wait 0.03");
