@@ -49,7 +49,7 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one command; false on quit.
+    /// Runs one command; false on quit. A tap, press, move or release takes one frame.
     /// </summary>
     public static bool Execute(string line)
     {
@@ -70,12 +70,15 @@ public static class Host
                 break;
             case "press":
                 Input.Press(Number(1), Number(2));
+                Engine.Run(0);
                 break;
             case "move":
                 Input.Move(Number(1), Number(2));
+                Engine.Run(0);
                 break;
             case "release":
                 Input.Release();
+                Engine.Run(0);
                 break;
             case "wait":
                 Engine.Run(Number(1));
