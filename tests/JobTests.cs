@@ -46,7 +46,7 @@ public class JobTests
         game.Do("wait 1.1");
         Assert.Equal(ball.transform.position.y + 30, Camera.main.transform.position.y, 0);
         Assert.True(Object.FindObjectsOfType<ParticleSystem>().First(p => p.name == "FallParticles").isPlaying);
-        Assert.Equal(128, Child(game.GameData.CurrentPlatform.transform.parent, "Decorations").transform.childCount);
+        Assert.Equal(128, Child(game.GameData.CurrentPlatform.transform.parent, "Decorations").transform.Cast<Transform>().Count());
     }
 
     [Fact]

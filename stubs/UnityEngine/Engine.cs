@@ -332,7 +332,7 @@ namespace UnityEngine
             gameObject.transform.SetParent(null);
         }
 
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Clone<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -348,11 +348,8 @@ namespace UnityEngine
             quiet--;
             copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, false);
-            if (position.HasValue)
-            {
-                copy.transform.position = position.Value;
-                copy.transform.rotation = rotation.Value;
-            }
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             if (quiet == 0)
             {
                 Awaken(Subtree(copy), false);

@@ -68,11 +68,6 @@ namespace UnityEngine
             return Engine.Find<T>().ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Engine.Clone(original, null, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Clone(original, position, rotation, null);
@@ -253,7 +248,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

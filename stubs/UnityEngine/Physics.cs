@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         [SerializeField] private bool enabledFlag = true;
         [SerializeField] private bool trigger;
-        [SerializeField] private Vector3 centerOffset;
 
         public bool enabled
         {
@@ -48,12 +47,6 @@ namespace UnityEngine
         {
             get => trigger;
             set => trigger = value;
-        }
-
-        public Vector3 center
-        {
-            get => centerOffset;
-            set => centerOffset = value;
         }
 
         /// <summary>
@@ -75,7 +68,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector3 Center => transform.position + centerOffset;
+        internal Vector3 Center => transform.position;
         internal virtual Vector3 Extents => Vector3.zero;
     }
 
@@ -114,7 +107,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        private static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.FrameTime;
-        public static float time => (float)(Engine.inFixedStep ? Engine.fixedTime : Engine.time);
     }
 
     public static class Screen
