@@ -367,13 +367,18 @@ public class JobTests
         Transform skin = ball.transform.GetChild(2);
         Assert.Equal(game.GameData.CurrentBallColor, skin.GetComponent<MeshRenderer>().material.color);
         Vector3 turned = skin.rotation.eulerAngles;
+        Transform halo = Game.Find<PermanentRotation>().transform;
+        Vector3 haloTurned = halo.rotation.eulerAngles;
         game.Do("wait 0.1");
         Assert.NotEqual(turned, skin.rotation.eulerAngles);
+        Assert.NotEqual(haloTurned, halo.rotation.eulerAngles);
         game.Fall();
         Blot blot = Game.Find<Blot>();
         Assert.True(blot.transform.localScale.x < 0.5f);
         game.Do("wait 0.4");
         Assert.Equal(Vector3.one, blot.transform.localScale);
+        game.Do("wait 0.2");
+        Assert.True(decoration.GetComponent<Rigidbody>().useGravity);
         Assert.Equal(game.GameData.CurrentBallColor, blot.GetComponent<SpriteRenderer>().color);
         game.Fall(away: true);
         Assert.Contains("image DeathScreen/Flash", game.Do("look"));

@@ -429,7 +429,7 @@ namespace UnityEngine
         {
             if (owner.destroyed || !IsLive(owner.gameObject))
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
             var coroutine = new Coroutine { owner = owner, routine = routine };
