@@ -34,22 +34,16 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private Material sharedMaterialValue;
+        public Material sharedMaterial;
         private Material instance;
-
-        public Material sharedMaterial
-        {
-            get => sharedMaterialValue;
-            set => sharedMaterialValue = value;
-        }
 
         /// <summary>
         /// This renderer's own copy of the shared material, made on first use.
         /// </summary>
         public Material material
         {
-            get => instance ?? (instance = new Material(sharedMaterialValue));
-            set => instance = sharedMaterialValue = value;
+            get => instance ?? (instance = new Material(sharedMaterial));
+            set => instance = sharedMaterial = value;
         }
     }
 
@@ -59,20 +53,8 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] private Sprite spriteValue;
-        [SerializeField] private Color colorValue = Color.white;
-
-        public Sprite sprite
-        {
-            get => spriteValue;
-            set => spriteValue = value;
-        }
-
-        public Color color
-        {
-            get => colorValue;
-            set => colorValue = value;
-        }
+        public Sprite sprite;
+        public Color color = Color.white;
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -161,13 +143,7 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        [SerializeField] private bool muted;
-
-        public bool mute
-        {
-            get => muted;
-            set => muted = value;
-        }
+        public bool mute;
     }
 
     public class Camera : Component

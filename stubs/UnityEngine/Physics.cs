@@ -9,45 +9,15 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
-        [SerializeField] private Vector3 velocityValue;
-        [SerializeField] private bool kinematic;
-        [SerializeField] private bool gravity = true;
-
-        public Vector3 velocity
-        {
-            get => velocityValue;
-            set => velocityValue = value;
-        }
-
-        public bool isKinematic
-        {
-            get => kinematic;
-            set => kinematic = value;
-        }
-
-        public bool useGravity
-        {
-            get => gravity;
-            set => gravity = value;
-        }
+        public Vector3 velocity;
+        public bool isKinematic;
+        public bool useGravity = true;
     }
 
     public class Collider : Component
     {
-        [SerializeField] private bool enabledFlag = true;
-        [SerializeField] private bool trigger;
-
-        public bool enabled
-        {
-            get => enabledFlag;
-            set => enabledFlag = value;
-        }
-
-        public bool isTrigger
-        {
-            get => trigger;
-            set => trigger = value;
-        }
+        public bool enabled = true;
+        public bool isTrigger;
 
         /// <summary>
         /// The body on this object or the nearest parent, as the engine attaches colliders.
@@ -74,28 +44,16 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        [SerializeField] private float radiusValue = 0.5f;
+        public float radius = 0.5f;
 
-        public float radius
-        {
-            get => radiusValue;
-            set => radiusValue = value;
-        }
-
-        internal override Vector3 Extents => Vector3.one * radiusValue;
+        internal override Vector3 Extents => Vector3.one * radius;
     }
 
     public class BoxCollider : Collider
     {
-        [SerializeField] private Vector3 sizeValue = Vector3.one;
+        public Vector3 size = Vector3.one;
 
-        public Vector3 size
-        {
-            get => sizeValue;
-            set => sizeValue = value;
-        }
-
-        internal override Vector3 Extents => sizeValue / 2f;
+        internal override Vector3 Extents => size / 2f;
     }
 
     public class Collision

@@ -5,38 +5,20 @@ namespace UnityEngine.UI
 {
     public class Graphic : Component
     {
-        [SerializeField] private Color colorValue = Color.white;
-
-        public Color color
-        {
-            get => colorValue;
-            set => colorValue = value;
-        }
+        public Color color = Color.white;
 
         public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
     {
-        [SerializeField] private string textValue;
-
-        public string text
-        {
-            get => textValue;
-            set => textValue = value;
-        }
+        public string text;
     }
 
     public class Image : Graphic
     {
-        [SerializeField] private Sprite spriteValue;
+        public Sprite sprite;
         [SerializeField] private float fill = 1f;
-
-        public Sprite sprite
-        {
-            get => spriteValue;
-            set => spriteValue = value;
-        }
 
         public float fillAmount
         {
