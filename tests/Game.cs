@@ -81,6 +81,16 @@ public sealed class Game : IDisposable
         Do("release", "wait 0.02");
     }
 
+    /// <summary>
+    /// Lands on both platforms of a level-1 round and waits for the level-passed screen.
+    /// </summary>
+    public void PassLevel()
+    {
+        Fall();
+        Fall();
+        Do("wait 2.3");
+    }
+
     public void Dispose()
     {
         AppodealUtils.ChangeAdsMode(AppodealUtils.MODE_GENERAL);

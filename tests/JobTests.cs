@@ -131,9 +131,7 @@ public class JobTests
     {
         using var game = new Game();
         game.Do("tap play");
-        game.Fall();
-        game.Fall();
-        game.Do("wait 2.3");
+        game.PassLevel();
         int score = game.GameData.Score;
         string output = game.Do("tap x1");
         Assert.Contains("[GameAnalytics] design first_game_completed", output);
@@ -154,9 +152,7 @@ public class JobTests
         game.Do("tap play", "wait 0.5");
         var orbs = Object.FindObjectsOfType<SphereBehavior>();
         orbs[0].transform.position = game.GameData.Ball.transform.position + Vector3.down;
-        game.Fall();
-        game.Fall();
-        game.Do("wait 2.3");
+        game.PassLevel();
         int earned = game.GameData.EarnedOrbs;
         int score = game.GameData.Score;
         string button = game.Buttons.Split(' ')[1];
@@ -289,9 +285,8 @@ public class JobTests
     {
         using var game = new Game();
         game.Do("tap play");
-        game.Fall();
-        game.Fall();
-        game.Do("wait 2.3", "tap x1", "tap vibro");
+        game.PassLevel();
+        game.Do("tap x1", "tap vibro");
         int best = game.GameData.BestScore;
         game.Restart();
         Assert.Contains("text LevelText: LEVEL 2", game.Do("look"));
