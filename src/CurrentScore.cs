@@ -60,9 +60,8 @@ public class CurrentScore : MonoBehaviour
         do
         {
             t += Time.deltaTime;
-            // Alpha is animationTimer / t, so it stays at or above 1 while t is below
-            // animationTimer.
-            currentScoreText.color = new Color(startColor.r, startColor.g, startColor.b, animationTimer / t);
+            // Alpha falls from 1 to 0 as t reaches animationTimer.
+            currentScoreText.color = new Color(startColor.r, startColor.g, startColor.b, 1f - t / animationTimer);
             rectTransform.anchoredPosition = Vector3.Lerp(startPosition, mainScore.anchoredPosition, t / animationTimer);
             yield return new WaitForFixedUpdate();
         }

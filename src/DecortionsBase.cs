@@ -90,9 +90,9 @@ public class DecortionsBase : MonoBehaviour
             // Horizontal distance from the platform only, since the Y values are equal.
             if (Vector3.Distance(gameData.CurrentPlatform.Transform.position, platformPositionWithYAsDecorationPos) < decorationPosXZMin)
             {
-                // Scales the whole world position, not the offset, to push close decorations
+                // Scales the horizontal offset up to decorationPosXZMin, pushing close decorations
                 // outward.
-                decorationInitPosition *= decorationPosXZMin / Vector3.Distance(gameData.CurrentPlatform.Transform.position, platformPositionWithYAsDecorationPos);
+                decorationInitPosition += (platformPositionWithYAsDecorationPos - gameData.CurrentPlatform.Transform.position) * (decorationPosXZMin / Vector3.Distance(gameData.CurrentPlatform.Transform.position, platformPositionWithYAsDecorationPos) - 1);
             }
 
             xzModifier += decorationPosXZModifier;

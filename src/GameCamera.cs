@@ -31,7 +31,7 @@ public class GameCamera : MonoBehaviour
     public void MoveAfterBall()
     {
         moveAfterBall = true;
-        StartCoroutine(StartMoveToBall());
+        moveAfterBallCoroutine = StartCoroutine(StartMoveToBall());
     }
 
     public void MoveToStartPosition()
@@ -42,8 +42,7 @@ public class GameCamera : MonoBehaviour
     public void StopMovingAfterBall()
     {
         moveAfterBall = false;
-        // Throws if called before the follow coroutine has started, because the handle is still
-        // null.
+        // Until the fly-in ends, the handle holds the fly-in, so stopping early cancels it.
         StopCoroutine(moveAfterBallCoroutine);
     }
 

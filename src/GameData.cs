@@ -796,14 +796,14 @@ public class GameData : MonoBehaviour
         // only when the version is high enough.
         if (USER_DATA_VERSION != 0)
         {
-            userData.openedSkins = loadedUserData.openedSkins;
+            userData.openedSkins = loadedUserData.openedSkins ?? userData.openedSkins;
             userData.skinIndex = loadedUserData.skinIndex;
             // The first skin is forced open on every load, whatever the saved flags say.
             userData.openedSkins[0] = true;
-            if (USER_DATA_VERSION > 1)
+            if (loadedDataVersion > 1)
             {
                 userData.canVibrate = loadedUserData.canVibrate;
-                if (USER_DATA_VERSION > 2)
+                if (loadedDataVersion > 2)
                 {
                     userData.roundNumber = loadedUserData.roundNumber;
                 }

@@ -75,7 +75,7 @@ public class GameInput : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        if (touchStart)
+        if (touchStart && gameData.Ball != null)
         {
             Vector2 vector = joystickCurrentPosition - joystickCenterPosition;
             distance = (joystickCurrentPosition - joystickCenterPosition).magnitude;

@@ -11,7 +11,7 @@ public class MainCore : MonoBehaviour
     {
         // Frame rate is capped at 60 for the whole app from startup.
         Application.targetFrameRate = 60;
-        QualitySettings.vSyncCount = -1;
+        QualitySettings.vSyncCount = 0;
         
         gameCore = FindObjectOfType<GameCore>();
         menuUI = FindObjectOfType<MenuUI>();

@@ -23,7 +23,7 @@ public class TextPopUp : MonoBehaviour
     /// </summary>
     public void PopUp()
     {
-        if (gameObject.activeSelf)
+        if (gameObject.activeInHierarchy)
             StartCoroutine(IncreaseScale());
     }
 

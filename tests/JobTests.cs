@@ -194,6 +194,13 @@ public class JobTests
         Assert.Equal("cube_collision", game.GameData.GetFailReason());
         Assert.Equal(game.GameData.CurrentBallColor, Game.Find<DeathVFX>().GetComponent<ParticleSystemRenderer>().material.color);
         Assert.Equal("continue skip", game.Buttons);
+        game.Do("tap continue", "wait 0.5");
+        Object.FindObjectsOfType<DeathTrigger>()[0].transform.position = game.GameData.Ball.transform.position + Vector3.down * 2;
+        game.Do("wait 0.05");
+        Assert.Equal("continue skip", game.Buttons);
+        Vector3 camera = Camera.main.transform.position;
+        game.Do("wait 1");
+        Assert.Equal(camera, Camera.main.transform.position);
     }
 
     [Fact]
@@ -351,6 +358,13 @@ public class JobTests
         float low = decoration.position.y;
         game.Do("wait 0.6");
         Assert.True(decoration.position.y > low + 2900);
+        Vector3 platform = game.GameData.CurrentPlatform.transform.position;
+        Assert.All(decoration.parent.Cast<Transform>(), d =>
+        {
+            Vector3 offset = d.position - platform;
+            Assert.InRange(offset.y, 1000, 2200);
+            Assert.True(new Vector3(offset.x, 0, offset.z).magnitude > 9.99f);
+        });
         Transform background = Game.Find<BackgroundBehavior>().transform;
         Assert.Equal(Camera.main.transform.position + Vector3.forward * 990, background.position);
         Assert.Equal(1188, background.localScale.y, 0);
