@@ -16,7 +16,7 @@ public sealed class Game : IDisposable
     private readonly TextWriter console = Console.Out;
     public readonly string Data = Path.Combine(Path.GetTempPath(), "ball-drop-test-" + Guid.NewGuid());
 
-    public Game(int seed = 1, string profile = null)
+    public Game(string profile = null)
     {
         Console.SetOut(output);
         if (profile != null)
@@ -24,7 +24,7 @@ public sealed class Game : IDisposable
             Directory.CreateDirectory(Data);
             File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), "{\"ints\":{},\"strings\":{\"USER_DATA\":\"" + profile.Replace("\"", "\\\"") + "\"}}");
         }
-        Host.Start(Data, seed);
+        Host.Start(Data, 1);
     }
 
     public string Output => output.ToString();
@@ -42,9 +42,9 @@ public sealed class Game : IDisposable
         return output.ToString().Substring(mark);
     }
 
-    public void Restart(int seed = 1)
+    public void Restart()
     {
-        Host.Start(Data, seed);
+        Host.Start(Data, 1);
     }
 
     public GameData GameData => UnityEngine.Object.FindObjectOfType<GameData>();
