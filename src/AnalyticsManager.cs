@@ -307,15 +307,15 @@ public class AnalyticsManager : MonoBehaviour
         // beyond ad_started. With 50 EarnedOrbs and index 2, MultiplierClicked receives (50, 4).
         switch (gameData.REWARED_INDEX)
         {
-            case 1:
+            case GameData.REWARDED_X2:
                 gameData.Talritix.FireSingleEvent("rewarded_started_x2");
                 MultiplierClicked(gameData.EarnedOrbs, 2);
                 break;
-            case 2:
+            case GameData.REWARDED_X4:
                 gameData.Talritix.FireSingleEvent("rewarded_started_x4");
                 MultiplierClicked(gameData.EarnedOrbs, 4);
                 break;
-            case 0:
+            case GameData.REWARDED_CONTINUE:
                 gameData.Talritix.FireSingleEvent("rewarded_started_continue");
                 break;
             default:

@@ -16,7 +16,7 @@ public class AppodealUtils
     /// <summary>
     /// Overwritten from prefs in Initialize. It is 0 (general) until then.
     /// </summary>
-    private static int adsMode = 0;
+    private static int adsMode = MODE_GENERAL;
     
     private static double lastBannerAppearanceTimestamp;
     private static double lastInterstitialAppearanceTimestamp;

@@ -86,13 +86,13 @@ public class GameCore : MonoBehaviour
         // counters are updated.
         switch (gameData.NEXT_GAME_IS)
         {
-            case 0:
+            case GameData.NEXT_GAME_IS_RESTART:
                 gameUI.UpdateDeathScreen();
                 gameUI.DisableDeathXButtons();
                 gameUI.DeathPlayXXEarnedOrbsAnim();
                 break;
 
-            case 1:
+            case GameData.NEXT_GAME_IS_NEXT_LEVEL:
                 gameUI.UpdateLevelPassedScreen();
                 gameUI.DisableLevelPassedXButtons();
                 gameUI.LevelPassedPlayXXEarnedOrbsAnim();
@@ -115,8 +115,8 @@ public class GameCore : MonoBehaviour
         // 0 restarts the current level and resets Score; 1 advances the level and keeps Score.
         switch (gameData.NEXT_GAME_IS)
         {
-            case 0: Restart(); break;
-            case 1: NextLevel(); break;
+            case GameData.NEXT_GAME_IS_RESTART: Restart(); break;
+            case GameData.NEXT_GAME_IS_NEXT_LEVEL: NextLevel(); break;
         }
     }
 
@@ -150,21 +150,21 @@ public class GameCore : MonoBehaviour
     {
         // The index tells the rewarded callback which reward to grant: 0 continue, 1 double, 2
         // quadruple.
-        gameData.REWARED_INDEX = 1;
+        gameData.REWARED_INDEX = GameData.REWARDED_X2;
         analyticsManager.RewardedStarted();
         gameData.Talritix.ShowRewardedVideo(rewardedProcessor);
     }
 
     public void ShowRewardedX4()
     {
-        gameData.REWARED_INDEX = 2;
+        gameData.REWARED_INDEX = GameData.REWARDED_X4;
         analyticsManager.RewardedStarted();
         gameData.Talritix.ShowRewardedVideo(rewardedProcessor);
     }
 
     public void ShowRewardedContinue()
     {
-        gameData.REWARED_INDEX = 0;
+        gameData.REWARED_INDEX = GameData.REWARDED_CONTINUE;
         analyticsManager.RewardedStarted();
         gameData.Talritix.ShowRewardedVideo(rewardedProcessor);
     }
@@ -418,13 +418,13 @@ public class GameCore : MonoBehaviour
 
     public void BallMissGameOver()
     {
-        gameData.SetFailReason(0);
+        gameData.SetFailReason(GameData.FAIL_TARGET_MISS);
         GameOver();
     }
 
     public void BallCubeCollisionGameOver()
     {
-        gameData.SetFailReason(1);
+        gameData.SetFailReason(GameData.FAIL_CUBE_COLLISION);
         GameOver();
     }
 

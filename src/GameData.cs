@@ -821,7 +821,7 @@ public class GameData : MonoBehaviour
     public const int FAIL_CUBE_COLLISION = 1;
     const string FAIL_TARGET_MISS_STRING = "target_miss";
     const string FAIL_CUBE_COLLISION_STRING = "cube_collision";
-    private int failReasonIndex = 0;
+    private int failReasonIndex = FAIL_TARGET_MISS;
 
     /// <summary>
     /// Any value other than the two FAIL_* constants is logged and leaves the previous reason in

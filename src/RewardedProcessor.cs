@@ -50,13 +50,13 @@ public class RewardedProcessor : MonoBehaviour, IRewardedVideoAdListener, IInter
     {
         switch (gameData.REWARED_INDEX)
         {
-            case 0:
+            case GameData.REWARDED_CONTINUE:
                 gameCore.RewardedContinue();
                 break;
-            case 1:
+            case GameData.REWARDED_X2:
                 gameCore.RewardedGetX2();
                 break;
-            case 2:
+            case GameData.REWARDED_X4:
                 gameCore.RewardedGetX4();
                 break;
         }
