@@ -63,6 +63,6 @@ public class BackgroundBehavior : MonoBehaviour
 
     public void FollowCam()
     {
-        _transform.position = camTransform.position + Vector3.forward * zOffset; ;
+        _transform.position = camTransform.position + Vector3.forward * zOffset;
     }
 }

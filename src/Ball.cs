@@ -138,7 +138,6 @@ public class Ball : MonoBehaviour
 
     private void Move()
     {
-        Vector3 force = moveVector.normalized * gameData.MoveSpeedIncreaserModifier * Time.deltaTime;
         float previousYVelocity = _rigidbody.velocity.y;
         // Vertical speed is zeroed before clamping so only horizontal speed counts against
         // BallMaxMoveSpeed, then restored.

@@ -70,7 +70,6 @@ public class DecortionsBase : MonoBehaviour
                 break;
         }
 
-        int typesAmount = this.typesAmount;
         // Integer division, e.g. 128 / 3 gives 42 per type, and the remainder stays with the last
         // type.
         int amountPerType = decorationsAmount / typesAmount;

@@ -86,7 +86,7 @@ public class GameInput : MonoBehaviour
             // finger rests.
             if (newMoveVector.magnitude >= Mathf.Epsilon)
             {
-                gameData.Ball.SetMoveVector(newMoveVector, (distance) * (gameData.InputVectorMultiplier));
+                gameData.Ball.SetMoveVector(newMoveVector, distance * gameData.InputVectorMultiplier);
                 t = 0;
             }
             // The centre is moved to the current point each physics step, so each push uses only

@@ -58,7 +58,7 @@ public class PlatformSpawner : MonoBehaviour
                 // Platform is looked up in the children because the prefab root is the complex.
                 // The new platform is stored before the old one is torn down.
                 gameData.CurrentPlatform = Instantiate(gameData.CurrentPlatformPrefab,
-                    (Vector3) oldPlatform.transform.position - gameData.RandomPlatformPosition,
+                    oldPlatform.transform.position - gameData.RandomPlatformPosition,
                     Quaternion.identity, platformsParent).GetComponentInChildren<Platform>();
 
                 oldPlatform.DestroyPlatform();
@@ -96,7 +96,7 @@ public class PlatformSpawner : MonoBehaviour
             if (oldPlatform)
             {
                 gameData.CurrentPlatform = Instantiate(gameData.CurrentFinalPlatformPrefab,
-                    (Vector3)oldPlatform.transform.position - gameData.RandomPlatformPosition,
+                    oldPlatform.transform.position - gameData.RandomPlatformPosition,
                     Quaternion.identity, platformsParent).GetComponentInChildren<Platform>();
 
                 oldPlatform.DestroyPlatform();
