@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, and the SDK facade.
+/// The rules that play rests on, and the SDK facade.
 /// </summary>
 public class RulesTests
 {

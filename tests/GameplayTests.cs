@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, played through the example host as a player does.
+/// The game's features, each played through the example host as a player does.
 /// </summary>
-public class JobTests
+public class GameplayTests
 {
     [Fact]
     public void LaunchShowsTheMenuAndHiddenFirstPlatform()
