@@ -34,11 +34,22 @@ public sealed class Game : IDisposable
     /// </summary>
     public string Do(params string[] commands)
     {
-        int mark = output.GetStringBuilder().Length;
-        foreach (string command in commands)
+        return Printed(() =>
         {
-            Host.Execute(command);
-        }
+            foreach (string command in commands)
+            {
+                Host.Execute(command);
+            }
+        });
+    }
+
+    /// <summary>
+    /// Runs the action and returns what it printed.
+    /// </summary>
+    public string Printed(Action action)
+    {
+        int mark = output.GetStringBuilder().Length;
+        action();
         return output.ToString().Substring(mark);
     }
 

@@ -151,7 +151,7 @@ public class RulesTests
         using var game = new Game();
         game.GameData.SetFailReason(GameData.FAIL_CUBE_COLLISION);
         Assert.Equal("cube_collision", game.GameData.GetFailReason());
-        Assert.Contains("Fail Reason Set Invalid", Printed(game, () => game.GameData.SetFailReason(7)));
+        Assert.Contains("Fail Reason Set Invalid", game.Printed(() => game.GameData.SetFailReason(7)));
         Assert.Equal("cube_collision", game.GameData.GetFailReason());
         game.GameData.SetFailReason(GameData.FAIL_TARGET_MISS);
         Assert.Equal("target_miss", game.GameData.GetFailReason());
@@ -179,8 +179,8 @@ public class RulesTests
         Talritix.Talritix sdk = Talritix.CREATOR.GetTalritix();
         typeof(AppodealUtils).GetField("lastBannerAppearanceTimestamp", BindingFlags.NonPublic | BindingFlags.Static)
             .SetValue(null, SUtils.GetSeconds(DateTime.Now) - 11);
-        Assert.Contains("[Appodeal] show banner_bottom", Printed(game, () => sdk.ShowBanner()));
-        Assert.DoesNotContain("show", Printed(game, () => sdk.ShowBanner()));
+        Assert.Contains("[Appodeal] show banner_bottom", game.Printed(() => sdk.ShowBanner()));
+        Assert.DoesNotContain("show", game.Printed(() => sdk.ShowBanner()));
         var listener = new Listener();
         sdk.ShowRewardedVideo(listener);
         Assert.Equal(new[] { "shown", "finished", "closed True" }, listener.Heard);
@@ -188,7 +188,7 @@ public class RulesTests
         sdk.ShowInterstitial(listener);
         Assert.Equal(new[] { "closed" }, listener.Heard);
 
-        Assert.Contains("[Appodeal] hide banner_bottom", Printed(game, () => sdk.ChangeAdsMode(AppodealUtils.MODE_NO_ADS)));
+        Assert.Contains("[Appodeal] hide banner_bottom", game.Printed(() => sdk.ChangeAdsMode(AppodealUtils.MODE_NO_ADS)));
         Assert.Equal(AppodealUtils.MODE_NO_ADS, sdk.GetPrefIntData("ads_mode"));
         listener.Heard.Clear();
         sdk.ShowRewardedVideo(listener);
@@ -196,15 +196,8 @@ public class RulesTests
 
         sdk.ChangeAdsMode(AppodealUtils.MODE_NO_ADS_EXTENDED);
         listener.Heard.Clear();
-        Assert.DoesNotContain("show", Printed(game, () => sdk.ShowRewardedVideo(listener)));
+        Assert.DoesNotContain("show", game.Printed(() => sdk.ShowRewardedVideo(listener)));
         Assert.Equal(new[] { "closed False" }, listener.Heard);
-    }
-
-    private static string Printed(Game game, Action action)
-    {
-        int mark = game.Output.Length;
-        action();
-        return game.Output.Substring(mark);
     }
 
     [Fact]

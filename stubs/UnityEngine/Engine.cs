@@ -280,12 +280,9 @@ namespace UnityEngine
                 Awaken(subtree.Where(o => IsLive(o) && !wasLive.Contains(o)).ToList(), true);
                 return;
             }
-            foreach (MonoBehaviour behaviour in wasLive.SelectMany(o => o.components.OfType<MonoBehaviour>()))
+            foreach (GameObject disabled in wasLive)
             {
-                if (behaviour.awoken && behaviour.enabled)
-                {
-                    Send(behaviour, "OnDisable");
-                }
+                SendToAll(disabled, "OnDisable");
             }
             foreach (Coroutine coroutine in coroutines.Where(c => !IsLive(c.owner.gameObject)))
             {
@@ -316,12 +313,9 @@ namespace UnityEngine
             }
             var gameObject = (GameObject)obj;
             List<GameObject> subtree = Subtree(gameObject);
-            foreach (MonoBehaviour behaviour in subtree.Where(IsLive).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (GameObject disabled in subtree.Where(IsLive).ToList())
             {
-                if (behaviour.awoken && behaviour.enabled)
-                {
-                    Send(behaviour, "OnDisable");
-                }
+                SendToAll(disabled, "OnDisable");
             }
             foreach (GameObject dead in subtree)
             {
